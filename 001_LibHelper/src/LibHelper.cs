@@ -101,7 +101,7 @@ namespace LibHelper
                 Console.WriteLine("ErrorCode:" + activationResponse.ErrorCode);
                 Console.WriteLine("ErrorMessage:" + activationResponse.ErrorMessage);
                 Console.WriteLine("Message:" + activationResponse.Message);
-                Console.WriteLine("ErrorCode:" + activationResponse.Sig);
+                Console.WriteLine("Sig:" + activationResponse.Sig);
 
                 //Check Activation
                 if (requestType == "check")
