@@ -11,12 +11,8 @@ namespace Tests
         private static Bitmap Watermark(bool enable, Bitmap source)
         {
             string path = Path.Combine(Path.GetTempPath(), "watermark-test-" + enable + ".png");
-            using (Bitmap picture = new Bitmap(20, 10))
+            using (Bitmap picture = Plain(20, 10, Color.White))
             {
-                using (Graphics graphics = Graphics.FromImage(picture))
-                {
-                    graphics.Clear(Color.White);
-                }
                 picture.Save(path);
             }
             return new WatermarkProcess(path).MakeImageWatermarkWithSource(source, new WatermarkSettings
@@ -30,20 +26,20 @@ namespace Tests
             });
         }
 
-        private static Bitmap Black()
+        private static Bitmap Plain(int width, int height, Color color)
         {
-            Bitmap source = new Bitmap(100, 50);
-            using (Graphics graphics = Graphics.FromImage(source))
+            Bitmap bitmap = new Bitmap(width, height);
+            using (Graphics graphics = Graphics.FromImage(bitmap))
             {
-                graphics.Clear(Color.Black);
+                graphics.Clear(color);
             }
-            return source;
+            return bitmap;
         }
 
         [Fact]
         public void DrawsThePictureAtTheBottomCentreAtTheOpacity()
         {
-            Bitmap source = Black();
+            Bitmap source = Plain(100, 50, Color.Black);
             Bitmap result = Watermark(true, source);
 
             // 0.8 white over black
@@ -58,7 +54,7 @@ namespace Tests
         [Fact]
         public void DrawsNothingWhenDisabled()
         {
-            Bitmap result = Watermark(false, Black());
+            Bitmap result = Watermark(false, Plain(100, 50, Color.Black));
 
             Assert.Equal(0, result.GetPixel(50, 45).R);
         }
