@@ -3,7 +3,6 @@ using System.Linq;
 using System.Text;
 using System.Net;
 using System.IO;
-using System.Text;
 using System.Runtime.Serialization.Json;
 using System.Runtime.Serialization;
 using System.Web;
@@ -59,7 +58,7 @@ namespace LibHelper
             string licenseKey = licenseKye; //The license key passed in through the method (account of license key)
             string productId = productID; //Ue XXX ID as the product id in API Manager
             string emailURL = licenseEmail; //The email address tied to the license - the user's email
-            string generateRandomString = getRandrom(4); //No user input
+            string generateRandomString = getRandom(4); //No user input
             string rType = requestType; //Tells the API what type of request you're making, such as: activation, deactivation, or check for license validation. Request type = request
 
 
@@ -135,7 +134,7 @@ namespace LibHelper
             }
         }
 
-        protected static string getRandrom(int num)
+        protected static string getRandom(int num)
         {
             string result = "";
             string str = "0123456789ABCDEFGHIJKLMNOPQRSTUVWXYZabcdefghijklmnopqrstuvwxyz";
