@@ -50,14 +50,14 @@ namespace ImageColorizer_Win
             // Cancelling the dialog returns false or null, and nothing is written.
             if (save.ShowDialog() == true)
             {
-                filename = save.FileName.ToString();
+                filename = save.FileName;
                 string root = Path.GetDirectoryName(filename);//文件夹路径
                 string fileName = Path.GetFileNameWithoutExtension(filename);//文件名   
                 // The suffix always comes from AppHelper.SAVE_IMAGE_FORMAT, so an extension typed
                 // or picked in the dialog is dropped; the encoder chosen below must match this
                 // suffix.
                 string fileSuffix = AppHelper.SAVE_IMAGE_FORMAT;//文件后缀名    
-                int gg = 1;
+                int number = 1;
                 string savename = string.Format("{0}{1}", fileName, fileSuffix);
                 string fullFileName = Path.Combine(root, savename);
                 // The dialog's overwrite prompt is off, so an existing name is never replaced; a
@@ -65,9 +65,9 @@ namespace ImageColorizer_Win
                 // present, the loop stops at photo(2).jpg.
                 while (File.Exists(fullFileName))
                 {
-                    savename = string.Format("{0}({1}){2}", fileName, gg, fileSuffix);
+                    savename = string.Format("{0}({1}){2}", fileName, number, fileSuffix);
                     fullFileName = Path.Combine(root, savename);
-                    gg++;
+                    number++;
                 }
                 filename = fullFileName;
 
