@@ -142,7 +142,10 @@ namespace ImageColorizer_Win
             // When status is true the picture is saved as it is, with no watermark.
             if (status)
             {
-                SaveImage(AppHelper.BitmapToBitmapImage(bitmap));
+                using (bitmap)
+                {
+                    SaveImage(AppHelper.BitmapToBitmapImage(bitmap));
+                }
                 return;
             }
 
@@ -151,7 +154,8 @@ namespace ImageColorizer_Win
             WatermarkProcess watermark = new WatermarkProcess("Images\\shuiyin.png");
             // The watermark is drawn once at the bottom centre at 0.8 opacity, leaving the picture
             // underneath partly visible.
-            System.Drawing.Bitmap imageWatermarker = watermark.MakeImageWatermarkWithSource(bitmap, new WatermarkSettings
+            using (bitmap)
+            using (System.Drawing.Bitmap imageWatermarker = watermark.MakeImageWatermarkWithSource(bitmap, new WatermarkSettings
             {
                 WatermarkPictureEnable = true,
                 PictureSettings = new CommonSettings
@@ -162,8 +166,10 @@ namespace ImageColorizer_Win
                         WatermarkPosition.BottomCenter,
                     }
                 }
-            });
-            SaveImage(AppHelper.BitmapToBitmapImage(imageWatermarker));
+            }))
+            {
+                SaveImage(AppHelper.BitmapToBitmapImage(imageWatermarker));
+            }
         }
     }
 }
